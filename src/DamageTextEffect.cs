@@ -9,6 +9,7 @@ public class DamageTextEffect : MonoBehaviour
         // Destroys the parent, so this must sit on a child of the spawned popup root; the whole
         // popup goes after two seconds.
         Destroy(transform.parent.gameObject, 2f);    
+        ShakeCamera();
     }
     public void ShakeCamera()
     {

@@ -1,0 +1,10 @@
+/// <summary>
+/// Each id is also the clip's file name under Resources/AudioClips.
+/// </summary>
+public enum AudioId
+{
+    hit,
+    hurt,
+    heal,
+    dead
+}
