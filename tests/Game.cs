@@ -11,22 +11,23 @@ using Xunit;
 /// </summary>
 static class Game
 {
-    public static void Load(int buildIndex)
+    /// <summary>
+    /// Loads the scene and runs its first frame; the fighters named still neither act nor
+    /// regenerate, so only the test moves their numbers.
+    /// </summary>
+    public static void Load(int buildIndex, params string[] still)
     {
         Scenes.Register();
         Engine.LoadScene(buildIndex);
+        foreach (string name in still)
+        {
+            Fighter(name).enabled = false;
+            Call(Fighter(name), "Start");
+        }
         Engine.Frame();
     }
 
     public static CharacterController Fighter(string name) => GameObject.Find(name).GetComponent<CharacterController>();
-
-    /// <summary>
-    /// These fighters stop acting and regenerating, so only the test moves their numbers.
-    /// </summary>
-    public static void Still(params string[] names)
-    {
-        foreach (string name in names) Fighter(name).enabled = false;
-    }
 
     public static object Call(object target, string method, params object[] arguments) =>
         target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, arguments);

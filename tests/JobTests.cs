@@ -35,8 +35,7 @@ public class JobTests
     [Fact]
     public void J03_HudShowsHpAndMpOfItsFighter()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior");
+        Game.Load(1, "Boss", "Warrior");
         CharacterController warrior = Game.Fighter("Warrior");
         warrior.hp = 150;
         warrior.mp = 30;
@@ -62,8 +61,7 @@ public class JobTests
     [Fact]
     public void J05_PlayerHealsTheClickedAlly()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         CharacterController healer = Game.Fighter("Healer"), warrior = Game.Fighter("Warrior");
         warrior.hp = 100;
         float mp = healer.mp;
@@ -81,8 +79,7 @@ public class JobTests
     [Fact]
     public void J06_GlobalSkillHealsEveryTargetAtOnce()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         CharacterController warrior = Game.Fighter("Warrior"), mage = Game.Fighter("Mage");
         warrior.hp = 100;
         mage.hp = 100;
@@ -95,8 +92,7 @@ public class JobTests
     [Fact]
     public void J07_SkillIconsShowInfoCooldownAndLock()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         Assert.Null(GameObject.Find("Cost"));
         Host.Point<SkillIcon>("Heal", icon => icon.OnPointerEnter(null));
         Assert.Equal("Heal", GameObject.Find("Name").GetComponent<TextMeshProUGUI>().text);
@@ -104,25 +100,24 @@ public class JobTests
         Host.Point<SkillIcon>("Heal", icon => icon.OnPointerExit(null));
         Assert.Null(GameObject.Find("Cost"));
 
-        SkillIcon mana = GameObject.Find("Mana Flow").GetComponent<SkillIcon>();
+        SkillIcon heal = GameObject.Find("Heal").GetComponent<SkillIcon>(), mana = GameObject.Find("Mana Flow").GetComponent<SkillIcon>();
         Host.Click("Heal");
+        Host.Click("Warrior");
+        Host.Wait(0.7f);
+        Assert.InRange(heal.coolDownOverlay.fillAmount, 0.7f, 0.9f);
+        Assert.Equal("3", heal.coolDownTimeText.text);
+        Assert.Equal("1", mana.coolDownTimeText.text);
+        Host.Wait(0.4f);
+        Host.Click("Mana Flow");
         Assert.True(mana.coolDownOverlay.gameObject.activeSelf);
         Assert.Equal(1f, mana.coolDownOverlay.fillAmount);
         Assert.Equal("", mana.coolDownTimeText.text);
-
-        Host.Click("Warrior");
-        Host.Wait(0.5f);
-        SkillIcon heal = GameObject.Find("Heal").GetComponent<SkillIcon>();
-        Assert.InRange(heal.coolDownOverlay.fillAmount, 0.7f, 0.95f);
-        Assert.Equal("3", heal.coolDownTimeText.text);
-        Assert.Equal("1", mana.coolDownTimeText.text);
     }
 
     [Fact]
     public void J08_DamagePopupShowsShakesAndGoes()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         Vector3 camera = Camera.main.transform.position;
         string sound = Game.Output(() => GameObject.Find("BattleManager").GetComponent<BattleManager>().DealDamageToCharacter(BattleCharacterName.Warrior, 300));
         Assert.Contains("[sound] hit", sound);
@@ -136,13 +131,15 @@ public class JobTests
         Host.Wait(0.1f);
         Assert.Null(GameObject.Find("Medium Damage(Clone)"));
         Assert.True((Camera.main.transform.position - camera).magnitude < 0.01f);
+        Camera.main.transform.position += Vector3.right;
+        Host.Wait(1);
+        Assert.True((Camera.main.transform.position - camera).magnitude < 0.01f);
     }
 
     [Fact]
     public void J09_HurtAllyPostsInChatThenKeepsQuiet()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         Transform content = GameObject.Find("Content").transform;
         Game.Fighter("Warrior").hp = 300;
         Game.Fighter("Mage").hp = 250;
@@ -172,8 +169,7 @@ public class JobTests
     [Fact]
     public void J11_SkillEffectsAppearAtTheirTargetAndGo()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         CharacterController boss = Game.Fighter("Boss"), warrior = Game.Fighter("Warrior");
         Assert.Contains("[sound] heal", Game.Output(() => Game.Effect("Healer", 0, warrior)));
         GameObject heal = GameObject.Find("HealEffect(Clone)");
@@ -213,8 +209,7 @@ public class JobTests
     [Fact]
     public void J13_ParticlesCleanUpWhenDead()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         CharacterController warrior = Game.Fighter("Warrior");
         Game.Effect("Healer", 0, warrior);
         Game.Effect("Mage", 0, warrior);
@@ -250,8 +245,7 @@ public class JobTests
         CFX_Demo_RotateCamera.rotating = true;
         Assert.Equal(still, camera.position);
 
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         CharacterController warrior = Game.Fighter("Warrior");
         Game.Effect("Healer", 0, warrior);
         Game.Effect("Warrior", 0, warrior);

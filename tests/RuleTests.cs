@@ -12,8 +12,7 @@ public class RuleTests
     [Fact]
     public void Damage_IsReducedByDefRolledClampedAndKills()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         CharacterController warrior = Game.Fighter("Warrior"), boss = Game.Fighter("Boss");
         warrior.hp = 300;
         Game.Cast(Game.Skill(30), warrior);
@@ -43,8 +42,7 @@ public class RuleTests
     [Fact]
     public void Skills_SpendMpAfterPreCastAddCooldownsReviveAndApplyStatus()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         CharacterController healer = Game.Fighter("Healer"), warrior = Game.Fighter("Warrior");
         Skill heal = healer.skills[0];
         healer.mp = 20;
@@ -86,8 +84,7 @@ public class RuleTests
     [Fact]
     public void Npcs_PickOnlyLiveTargetsAndAutoSkillsSetTheirCooldown()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         CharacterController boss = Game.Fighter("Boss");
         Game.Fighter("Warrior").isDead = true;
         Game.Fighter("Mage").isDead = true;
@@ -109,8 +106,7 @@ public class RuleTests
     [Fact]
     public void Popups_TakeTheirTypeFromTheAmount()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         BattleManager battle = GameObject.Find("BattleManager").GetComponent<BattleManager>();
         string sounds = Game.Output(() =>
         {
@@ -133,8 +129,7 @@ public class RuleTests
     [Fact]
     public void Result_LossNeedsEveryNpcAllyDead()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         Game.Fighter("Warrior").isDead = true;
         Game.Fighter("Healer").isDead = true;
         Engine.Frame();
@@ -145,8 +140,7 @@ public class RuleTests
     [Fact]
     public void Icons_IgnoreClicksWhileCoolingAndOffNpcs()
     {
-        Game.Load(1);
-        Game.Still("Boss", "Warrior", "Mage");
+        Game.Load(1, "Boss", "Warrior", "Mage");
         CharacterController healer = Game.Fighter("Healer");
         Host.Click("Heal");
         Host.Click("Boss");
