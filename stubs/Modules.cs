@@ -144,8 +144,6 @@ namespace UnityEngine
             if (playOnAwake) Play();
         }
 
-        public bool isEmitting => Engine.time < emitUntil;
-
         public void Play(bool withChildren = true)
         {
             foreach (ParticleSystem p in Family(withChildren))

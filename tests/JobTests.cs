@@ -140,16 +140,15 @@ public class JobTests
     public void J09_HurtAllyPostsInChatThenKeepsQuiet()
     {
         Game.Load(1, "Boss", "Warrior", "Mage");
-        Transform content = GameObject.Find("Content").transform;
+        GameObject content = GameObject.Find("Content");
         Game.Fighter("Warrior").hp = 300;
         Game.Fighter("Mage").hp = 250;
         Host.Wait(0.04f);
-        Assert.Equal(1, content.childCount);
-        Assert.StartsWith("Warrior : ", content.GetChild(0).GetComponentInChildren<Text>().text);
+        Assert.StartsWith("Warrior : ", Assert.Single(content.GetComponentsInChildren<Text>()).text);
         Host.Wait(4.9f);
-        Assert.Equal(1, content.childCount);
+        Assert.Single(content.GetComponentsInChildren<Text>());
         Host.Wait(0.2f);
-        Assert.Equal(2, content.childCount);
+        Assert.Equal(2, content.GetComponentsInChildren<Text>().Length);
     }
 
     [Fact]
@@ -174,7 +173,7 @@ public class JobTests
         Assert.Contains("[sound] heal", Game.Output(() => Game.Effect("Healer", 0, warrior)));
         GameObject heal = GameObject.Find("HealEffect(Clone)");
         Assert.Equal(warrior.transform.position.ToString(), heal.transform.position.ToString());
-        Assert.True(heal.GetComponent<ParticleSystem>().isEmitting);
+        Assert.True(heal.GetComponent<ParticleSystem>().IsAlive(false));
 
         boss.UseSkillPublic(boss.skills[1], 1, warrior);
         Host.Wait(0.52f);
@@ -224,8 +223,9 @@ public class JobTests
         Assert.Null(GameObject.Find("DeadEffect(Clone)"));
         Assert.True(smoke.GetComponent<CFX_Demo_Translate>().enabled);
         Host.Wait(1f);
-        Assert.False(smoke.GetComponent<ParticleSystem>().isEmitting);
         Assert.False(smoke.GetComponent<CFX_Demo_Translate>().enabled);
+        Host.Wait(1f);
+        Assert.False(smoke.GetComponent<ParticleSystem>().IsAlive());
     }
 
     [Fact]
