@@ -84,7 +84,8 @@ public static class Host
 
     /// <summary>
     /// What the screen would show: each active object's texts, slider values, fills of plain
-    /// images (those with no sprite) and animator state, and where fighters and popups stand.
+    /// images (those with no sprite), animator state, particles and camera, and where each of
+    /// them stands and how it is turned.
     /// </summary>
     public static string Look()
     {
@@ -95,10 +96,14 @@ public static class Host
             parts.AddRange(go.GetComponents<Text>().Select(t => t.text).Concat(go.GetComponents<TextMeshProUGUI>().Select(t => t.text)).Where(t => t != "").Select(t => "\"" + t + "\""));
             parts.AddRange(go.GetComponents<Slider>().Select(s => "slider " + s.value.ToString("F2", CultureInfo.InvariantCulture)));
             parts.AddRange(go.GetComponents<Image>().Where(i => i.sprite == null).Select(i => "fill " + i.fillAmount.ToString("F2", CultureInfo.InvariantCulture)));
-            parts.AddRange(go.GetComponents<Animator>().Select(a => "anim " + a.currentState + " at " + go.transform.position));
-            parts.AddRange(go.GetComponents<TextMesh>().Select(t => "\"" + t.text + "\" at " + go.transform.position));
+            parts.AddRange(go.GetComponents<Animator>().Select(a => "anim " + a.currentState));
+            parts.AddRange(go.GetComponents<TextMesh>().Select(t => "\"" + t.text + "\""));
+            parts.AddRange(go.GetComponents<ParticleSystem>().Select(p => p.IsAlive(false) ? "particles" : "particles dead"));
+            parts.AddRange(go.GetComponents<Camera>().Select(c => "camera"));
             if (go.GetComponent<IPointerClickHandler>() != null) parts.Add("clickable");
             if (parts.Count == 0) continue;
+            if (go.transform.position.magnitude > 0) parts.Add("at " + go.transform.position);
+            if (go.transform.eulerAngles.magnitude > 0) parts.Add("turned " + go.transform.eulerAngles);
             string path = go.name;
             for (Transform p = go.transform.parent; p != null; p = p.parent) path = p.name + "/" + path;
             screen.Append(path + ": " + string.Join(", ", parts) + "\n");

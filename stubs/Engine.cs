@@ -261,7 +261,7 @@ namespace UnityEngine
         /// </summary>
         public static void Destroy(Object obj, float t = 0f)
         {
-            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
+            GameObject go = (GameObject)obj;
             go.destroyAt = Math.Min(go.destroyAt, Engine.time + t);
         }
 

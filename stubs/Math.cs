@@ -87,8 +87,7 @@ namespace UnityEngine
 
         static float Degrees(float radians)
         {
-            float d = MathF.Round(radians / Mathf.Deg2Rad, 4) % 360;
-            return d < 0 ? d + 360 : d;
+            return (MathF.Round(radians / Mathf.Deg2Rad, 4) % 360 + 360) % 360;
         }
     }
 
