@@ -257,5 +257,8 @@ public class JobTests
         Assert.Equal((ringStart + 36) % 360, ring.eulerAngles.z, 1);
         Assert.True(shards.position.y < shardsStart.y);
         Assert.Equal(0.1f, smoke.position.y - smokeStart.y, 3);
+        Vector3 turned = GameObject.Find("HurtEffect(Clone)").transform.eulerAngles;
+        Assert.Equal(new Vector3(0, turned.y, 0), turned);
+        Assert.InRange(turned.y, 0.001f, 360);
     }
 }
