@@ -206,7 +206,7 @@ namespace UnityEngine
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root = Clone(original, map);
             root.name = original.name + "(Clone)";
-            foreach (KeyValuePair<object, object> pair in map.ToList())
+            foreach (KeyValuePair<object, object> pair in map)
             {
                 if (!(pair.Key is Component from) || from is Transform) continue;
                 for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
@@ -373,8 +373,6 @@ namespace UnityEngine
         internal bool Runs => gameObject.isLive && gameObject.activeInHierarchy && (!(this is Behaviour b) || b.enabled);
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
     }

@@ -71,7 +71,7 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
-            foreach (BoxCollider box in Engine.live.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<BoxCollider>()).ToList())
+            foreach (BoxCollider box in Engine.live.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<BoxCollider>()))
             {
                 Vector3 low = box.transform.position - box.size / 2, high = box.transform.position + box.size / 2;
                 float near = 0, far = hitInfo.collider == null ? maxDistance : hitInfo.distance;
