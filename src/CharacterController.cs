@@ -37,6 +37,7 @@ public class CharacterController : MonoBehaviour
     private List<StatusEffect> buffs;
     private List<StatusEffect> debuffs;
     public bool isAttacking;
+    private IEnumerator attackingRoutine;
     public bool shutUp;
     public bool lockSkills;
 
@@ -220,8 +221,9 @@ public class CharacterController : MonoBehaviour
         anim.Play("action");
 
         print(this.gameObject.name + "   Attack!!");
-        StopCoroutine(IsAttacking());
-        StartCoroutine(IsAttacking());
+        if (attackingRoutine != null) { StopCoroutine(attackingRoutine); }
+        attackingRoutine = IsAttacking();
+        StartCoroutine(attackingRoutine);
 
         yield return new WaitForSeconds(skill.preCastTime);
         mp -= skill.mpCost; //mp is cast when skill cast completed, note this
@@ -321,8 +323,9 @@ public class CharacterController : MonoBehaviour
         anim.Play("action");
 
         print(this.gameObject.name + "   Attack!!");
-        StopCoroutine(IsAttacking());
-        StartCoroutine(IsAttacking());
+        if (attackingRoutine != null) { StopCoroutine(attackingRoutine); }
+        attackingRoutine = IsAttacking();
+        StartCoroutine(attackingRoutine);
 
         if (target != null)
         {

@@ -4,6 +4,15 @@ public class PlayerController : CharacterController
 {
     public GameObject chooseTarget;
     public System.Action SkillToUse = null;
+    // A click in a frame that runs no physics step is kept for the next step.
+    private bool mouseClicked;
+    private bool physicsStepped;
+
+    private void Update()
+    {
+        mouseClicked = (mouseClicked == true || Input.GetMouseButtonDown(0) == true) && physicsStepped == false;
+        physicsStepped = false;
+    }
 
     protected override void FixedUpdate()
     {
@@ -11,7 +20,7 @@ public class PlayerController : CharacterController
 
         // SkillToUse must be set whenever lockSkills is true. It runs once on the first click that
         // hits an "NPC"-tagged collider within 100 units, and then both are cleared.
-        if (Input.GetMouseButtonDown(0) == true && lockSkills == true)
+        if ((mouseClicked == true || Input.GetMouseButtonDown(0) == true) && lockSkills == true)
         {
             RaycastHit hit;
             if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 100f))
@@ -25,5 +34,7 @@ public class PlayerController : CharacterController
                 }
             }
         }
+        mouseClicked = false;
+        physicsStepped = true;
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine, written from what src/ and host/ call: not the engine itself.
 // This file: the frame loop, the live scene, game objects, components, transforms and coroutines.
-// One frame is 0.02 s of game time, with one FixedUpdate and one Update.
+// A physics step is 0.02 s of game time. A frame is that long too, unless FrameTime is set
+// shorter: then a frame runs FixedUpdate only when a step is due, and always Update.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,8 +16,11 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        public const float FrameTime = 0.02f;
+        public const float FixedTime = 0.02f;
+        public static float FrameTime = FixedTime;
         public static double time;
+        static double fixedTime;
+        internal static bool inFixedStep;
         internal static readonly List<GameObject> live = new List<GameObject>();
         internal static readonly List<Routine> routines = new List<Routine>();
         internal static bool building;
@@ -69,10 +73,14 @@ namespace UnityEngine
                     Send(c, "Start");
                 }
             }
-            foreach (Component c in Running())
+            for (inFixedStep = true; fixedTime + FixedTime <= time + 1e-6; fixedTime += FixedTime)
             {
-                if (c.Runs) Send(c, "FixedUpdate");
+                foreach (Component c in Running())
+                {
+                    if (c.Runs) Send(c, "FixedUpdate");
+                }
             }
+            inFixedStep = false;
             foreach (Component c in Running())
             {
                 if (c.Runs) Send(c, "Update");

@@ -122,7 +122,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime => Engine.FrameTime;
+        public static float deltaTime => Engine.inFixedStep ? Engine.FixedTime : Engine.FrameTime;
     }
 
     public static class Debug

@@ -74,6 +74,16 @@ public class JobTests
         Assert.InRange(warrior.hp, 100 + 150 * 0.75f, 100 + 150 * 1.25f);
         Assert.InRange(healer.mp, mp - 30, mp - 27);
         Assert.All(healer.skillsCD, cd => Assert.True(cd > 0));
+
+        // At 200 frames a second the click on the Warrior lands in a frame with no physics step.
+        Engine.FrameTime = 0.005f;
+        Host.Wait(5);
+        warrior.hp = 100;
+        Host.Click("Heal");
+        Host.Click("Warrior");
+        Host.Wait(0.6f);
+        Engine.FrameTime = Engine.FixedTime;
+        Assert.True(warrior.hp > 100);
     }
 
     [Fact]
