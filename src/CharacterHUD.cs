@@ -20,8 +20,8 @@ public class CharacterHUD : MonoBehaviour
     }
     private void Update()
     {
-        // Casts to float so the ratio is fractional; hp 30 of maxHP 120 gives 0.25 on the slider.
-        hpBar.value = (float)(characterController.hp) / (float)(characterController.maxHP);
-        mpBar.value = (float)(characterController.mp) / (float)(characterController.maxMP);
+        // hp 30 of maxHP 120 gives 0.25 on the slider.
+        hpBar.value = characterController.hp / characterController.maxHP;
+        mpBar.value = characterController.mp / characterController.maxMP;
     }
 }

@@ -13,9 +13,7 @@ public class ChatRoomMessage : MonoBehaviour
     /// </summary>
     void Start()
     {
-        string content = text.text;
-        content = senderName + " : " + content;
-        text.text = content;
+        text.text = senderName + " : " + text.text;
 
     }
     void Update() { }
