@@ -50,8 +50,8 @@ public class ShowDamageManager : MonoBehaviour
                 hugeObject.GetComponentInChildren<TextMesh>().text = amount.ToString();
                 break;
             case 4:
-                GameObject manaRegain = Instantiate(this.manaRegain, position, Quaternion.identity);
-                manaRegain.GetComponentInChildren<TextMesh>().text = amount.ToString();
+                GameObject manaObject = Instantiate(manaRegain, position, Quaternion.identity);
+                manaObject.GetComponentInChildren<TextMesh>().text = amount.ToString();
                 break;
         }
 
