@@ -250,7 +250,7 @@ public class CharacterController : MonoBehaviour
             if (target.isDead == false)
             {
                 target.MakeDamage(skill, this);
-                // In the shown code, only single-target manual skills restore mana.
+                // Only single-target manual skills restore mana.
                 target.ManaRegain(skill);
                 target.MakeStatusEffect(skill);
                 visualEffectManager.CreatePartical(target.gameObject.transform, skill);
